@@ -107,6 +107,11 @@ public class UIManager : MonoBehaviour {
             PlayerPrefs.SetString("SOUND", "ON");
         }
         isLeftOrRight = true;
+        homePanelPosition = homePanel.GetComponent<TweenPosition>();
+        levelPanelPosition = levelPanel.GetComponent<TweenPosition>();
+        playPosition = play.GetComponent<TweenPosition>();
+        settingsPosition = settings.GetComponent<TweenPosition>();
+        upgradesPosition = upgrades.GetComponent<TweenPosition>();
     }
 
     /// <summary>
@@ -166,6 +171,7 @@ public class UIManager : MonoBehaviour {
             // The button name is expected to be "Level" followed by a number, so Substring(5)
             // turns "Level12" into 12.
             currentLevel = int.Parse(currentLevelName.Substring(5));
+            PlayerPrefs.SetInt("LevelCurr", currentLevel);
             loadingpanel.gameObject.SetActive(true);
             StartCoroutine("LoadLevel");
             levelPanel.alpha = 0;            
@@ -433,7 +439,7 @@ public class UIManager : MonoBehaviour {
         {
                 for (int i = 0; i < 3; i++)
                 {
-                    LevelComplete.instance.stars[0].transform.GetChild(0).localScale = new Vector3(0, 0, 0);
+                    LevelComplete.instance.stars[i].transform.GetChild(0).localScale = new Vector3(0, 0, 0);
                 }
                 levelCompletePanel.alpha = 0;
            
