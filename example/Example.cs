@@ -80,7 +80,7 @@ public static class Example
                 Show();
                 break;
             default:
-                Console.WriteLine("commands: wait S, key Escape, click Component.Method [args], score N, show");
+                Console.WriteLine("unknown command");
                 break;
         }
     }
@@ -220,10 +220,7 @@ public static class Example
         {
             manager.bikes[i] = Add<BikeController>("Bike" + (i + 1), null);
             manager.bikes[i].characterRagdoll = Make("Rider" + (i + 1), manager.bikes[i].gameObject);
-        }
-        for (int i = 1; i <= 3; i++)
-        {
-            Add<CoundCoin>("Coin" + i, null);
+            Add<CoundCoin>("Coin" + (i + 1), null);
         }
     }
 
@@ -281,38 +278,28 @@ public static class Example
         method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, values, null);
     }
 
+    /// <summary>A level button, listed apart as locked or not.</summary>
+    static bool LevelButton(Transform t)
+    {
+        return t != null && t.name.StartsWith("Level") && t.GetComponent<UIButton>() != null;
+    }
+
     public static void Show()
     {
         Console.WriteLine("scene " + Scenes[Application.loadedLevel] + ", time scale " + Time.timeScale + ", game started " + UIManager.isGameStart);
         List<string> shown = new List<string>();
-        List<string> locked = new List<string>();
-        foreach (GameObject go in Engine.objects)
+        foreach (GameObject go in Engine.objects.Where(go => go.activeInHierarchy && !LevelButton(go.transform) && !LevelButton(go.transform.parent)))
         {
             Transform t = go.transform;
-            if (t.parent != null && t.parent.GetComponent<UIButton>() != null)
-            {
-                continue;
-            }
-            if (go.GetComponent<UIButton>() != null && go.name.StartsWith("Level"))
-            {
-                if (t.GetChild(1).gameObject.activeSelf)
-                {
-                    locked.Add(go.name.Substring(5));
-                }
-                continue;
-            }
-            if (go.activeInHierarchy)
-            {
-                UIPanel panel = go.GetComponent<UIPanel>();
-                shown.Add(go.name
-                    + (t.localPosition.ToString() != "(0, 0, 0)" ? " at " + t.localPosition : "")
-                    + (t.localScale.x != 1 ? " scale " + t.localScale : "")
-                    + (t.rotation.eulerAngles.y != 0 ? " angle " + t.rotation.eulerAngles.y : "")
-                    + (panel != null && panel.alpha != 1 ? " alpha " + panel.alpha : ""));
-            }
+            UIPanel panel = go.GetComponent<UIPanel>();
+            shown.Add(go.name
+                + (t.localPosition.ToString() != "(0, 0, 0)" ? " at " + t.localPosition : "")
+                + (t.localScale.x != 1 ? " scale " + t.localScale : "")
+                + (t.rotation.eulerAngles.y != 0 ? " angle " + t.rotation.eulerAngles.y : "")
+                + (panel != null && panel.alpha != 1 ? " alpha " + panel.alpha : ""));
         }
         Console.WriteLine("shown: " + string.Join(", ", shown));
-        Console.WriteLine("locked levels: " + string.Join(" ", locked));
+        Console.WriteLine("locked levels: " + string.Join(" ", Engine.objects.Where(go => LevelButton(go.transform) && go.transform.GetChild(1).gameObject.activeSelf).Select(go => go.name.Substring(5))));
         Console.WriteLine("texts: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<Text>().Where(x => !string.IsNullOrEmpty(x.text)).Select(x => x.text)));
         foreach (Slider slider in UnityEngine.Object.FindObjectsOfType<Slider>())
         {

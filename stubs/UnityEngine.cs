@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -19,15 +20,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    found.AddRange(go.components.FindAll(c => c is T).ConvertAll(c => (T)(Object)c));
-                }
-            }
-            return found.ToArray();
+            return Engine.objects.FindAll(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().ToArray();
         }
 
         public static void Destroy(Object obj)
@@ -174,11 +167,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
-            List<MonoBehaviour> running = new List<MonoBehaviour>();
-            foreach (GameObject go in objects.FindAll(go => go.live))
-            {
-                running.AddRange(go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
-            }
+            List<MonoBehaviour> running = Behaviours(objects.FindAll(go => go.live));
             foreach (MonoBehaviour b in running)
             {
                 if (Runs(b) && !b.started)
@@ -216,13 +205,14 @@ namespace UnityEngine
             return tree;
         }
 
+        static List<MonoBehaviour> Behaviours(List<GameObject> list)
+        {
+            return list.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
+        }
+
         internal static void Wake(List<GameObject> list)
         {
-            List<MonoBehaviour> woken = new List<MonoBehaviour>();
-            foreach (GameObject go in list.FindAll(go => go.activeInHierarchy))
-            {
-                woken.AddRange(go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
-            }
+            List<MonoBehaviour> woken = Behaviours(list.FindAll(go => go.activeInHierarchy));
             foreach (MonoBehaviour b in woken.FindAll(b => !b.awoken))
             {
                 b.awoken = true;
