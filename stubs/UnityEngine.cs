@@ -25,12 +25,10 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            GameObject go = (GameObject)obj;
-            go.destroyed = true;
-            Engine.objects.Remove(go);
-            for (int i = 0; i < go.transform.childCount; i++)
+            foreach (GameObject go in Engine.Tree(((GameObject)obj).transform, new List<GameObject>()))
             {
-                Destroy(go.transform.GetChild(i).gameObject);
+                go.destroyed = true;
+                Engine.objects.Remove(go);
             }
         }
     }
