@@ -62,6 +62,7 @@ public class UIManager : MonoBehaviour {
     DataStore ds;
     string data;
     bool flag;
+    bool isLevelPanelOpen;
     public static bool isLeftOrRight;
     public int bikeCounter;
     public bool isRepositionedBike;
@@ -122,6 +123,9 @@ public class UIManager : MonoBehaviour {
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            // Taken before the checks below, so a press that leaves settings or the level panel
+            // does not also quit.
+            bool atHome = !setting.gameObject.activeSelf && !isLevelPanelOpen;
             if (inGamePlayPanel.gameObject.activeSelf)
             {
                 OnPause();
@@ -140,8 +144,8 @@ public class UIManager : MonoBehaviour {
             {
                 OnSettingBack();
             }
-            // Escape quits only in the scene at build index 0.
-            if (Application.loadedLevel < 1)
+            // Escape quits only from the home screen of the scene at build index 0.
+            if (Application.loadedLevel < 1 && atHome)
             {
                 Application.Quit();
             }
@@ -247,6 +251,7 @@ public class UIManager : MonoBehaviour {
 
     public void OnBack()
     {
+        isLevelPanelOpen = false;
         homePanelPosition.PlayReverse();
         levelPanelPosition.PlayReverse();
 
@@ -301,6 +306,7 @@ public class UIManager : MonoBehaviour {
     public void OnPlay()
     {
         levelPanel.gameObject.SetActive(true);
+        isLevelPanelOpen = true;
         playPosition.delay = 0.8f;
         settingsPosition.delay = 0.8f;
         upgradesPosition.delay = 0.8f;
@@ -464,18 +470,19 @@ public class UIManager : MonoBehaviour {
             }
             // minScore is indexed by currentLevel-1, so currentLevel must run from 1 to
             // minScore.Length.
-            if (counter > minScore[currentLevel - 1])
+            // Each star sounds once, on the frame the count first passes its threshold.
+            if (counter > minScore[currentLevel - 1] && stars < 1)
             {
                 SoundManger.instance.StarSound();
                 stars = 1;
                 
             }
-            if (counter > minScore[currentLevel - 1] + 500)
+            if (counter > minScore[currentLevel - 1] + 500 && stars < 2)
             {
                 SoundManger.instance.StarSound();
                 stars = 2;               
             }
-            if (counter > minScore[currentLevel - 1] + 1000)
+            if (counter > minScore[currentLevel - 1] + 1000 && stars < 3)
             {
                 SoundManger.instance.StarSound();
                 stars = 3;                

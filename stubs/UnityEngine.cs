@@ -393,7 +393,12 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+            isPlaying = true;
+            Console.WriteLine("Sound: " + name);
+        }
+
         public void Stop() => isPlaying = false;
     }
 

@@ -238,6 +238,7 @@ public class GameTests
         Assert.True(Shown("CompletePanel") && Shown("Star1") && !Shown("Star2"));
         Run("wait 2");
         Assert.True(Shown("Star2") && Shown("Star3"));
+        Assert.Equal(3, Printed("Sound: starSound"));
         Assert.Equal(ads + 1, AdmobControl.Instance.interstitialsShown);
         Assert.Equal(1, PlayerPrefs.GetInt("LevelCompleted"));
         Assert.False(Locked("Level2"));
@@ -318,7 +319,10 @@ public class GameTests
         InLevel(1);
         Run("key Escape");
         Assert.False(Application.hasQuit);
-        Menu("key Escape");
+        Menu("click UIManager.OnPlay", "key Escape", "click UIManager.OnSetting", "key Escape");
+        Assert.False(Application.hasQuit);
+        Assert.True(Shown("home") && X("homePanel") == 0);
+        Run("key Escape");
         Assert.True(Application.hasQuit);
     }
 }
