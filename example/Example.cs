@@ -128,8 +128,8 @@ public static class Example
     {
         root = Make("UI Root");
         UIManager m = root.AddComponent<UIManager>();
-        m.mainPanel = Panel("mainPanel", root);
-        m.homePanel = Panel("homePanel", m.mainPanel.gameObject);
+        m.mainPanel = Add<UIPanel>("mainPanel", root);
+        m.homePanel = Add<UIPanel>("homePanel", m.mainPanel.gameObject);
         Tween(m.homePanel.gameObject, new Vector3(0, 0, 0), new Vector3(-1000, 0, 0));
         m.home = Make("home", m.homePanel.gameObject);
         m.play = Tween(Make("play", m.home), new Vector3(-1000, 100, 0), new Vector3(0, 100, 0), true);
@@ -139,7 +139,7 @@ public static class Example
         Add<UIButton>("ON", m.setting);
         Add<UIButton>("OFF", m.setting);
 
-        m.levelPanel = Panel("levelPanel", m.mainPanel.gameObject, false);
+        m.levelPanel = Add<UIPanel>("levelPanel", m.mainPanel.gameObject, false);
         Tween(m.levelPanel.gameObject, new Vector3(1000, 0, 0), new Vector3(0, 0, 0));
         m.levelScrollView = Add<UIScrollView>("levelScrollView", m.levelPanel.gameObject);
         m.levelScrollView.gameObject.AddComponent<SpringPanel>().enabled = false;
@@ -154,23 +154,23 @@ public static class Example
         m.rightArrow = Make("rightArrow", m.levelPanel.gameObject).transform;
         m.minScore = Enumerable.Repeat(2000, 30).ToArray();
 
-        m.loadingpanel = Panel("loadingpanel", root, false);
-        m.inGamePlayPanel = Panel("inGamePlayPanel", root, false);
-        m.pausePanel = Panel("pausePanel", root, false);
-        m.gameOverPanel = Panel("gameOverPanel", root, false);
-        m.levelCompletePanel = Panel("levelCompletePanel", root);
+        m.loadingpanel = Add<UIPanel>("loadingpanel", root, false);
+        m.inGamePlayPanel = Add<UIPanel>("inGamePlayPanel", root, false);
+        m.pausePanel = Add<UIPanel>("pausePanel", root, false);
+        m.gameOverPanel = Add<UIPanel>("gameOverPanel", root, false);
+        m.levelCompletePanel = Add<UIPanel>("levelCompletePanel", root);
         m.levelCompletePanel.alpha = 0;
         m.NextlevelButton = Make("NextlevelButton", m.levelCompletePanel.gameObject);
-        m.fadepanel = Panel("fadepanel", root);
+        m.fadepanel = Add<UIPanel>("fadepanel", root);
         m.fadepanel.alpha = 0;
-        m.bikeSelectionPanel = Panel("bikeSelectionPanel", root, false);
+        m.bikeSelectionPanel = Add<UIPanel>("bikeSelectionPanel", root, false);
         m.Bikes = new List<Transform>();
         for (int i = 0; i < 3; i++)
         {
             m.Bikes.Add(Make("ShowBike" + (i + 1), m.bikeSelectionPanel.gameObject).transform);
             m.Bikes[i].localPosition = new Vector3(1000 * i, 0, 0);
         }
-        m.instructionPanel = Panel("instructionPanel", root, false);
+        m.instructionPanel = Add<UIPanel>("instructionPanel", root, false);
         Make("page1", m.instructionPanel.gameObject);
         Make("page2", m.instructionPanel.gameObject, false);
 
@@ -232,14 +232,9 @@ public static class Example
         return go;
     }
 
-    static T Add<T>(string name, GameObject parent) where T : Component, new()
+    static T Add<T>(string name, GameObject parent, bool active = true) where T : Component, new()
     {
-        return Make(name, parent).AddComponent<T>();
-    }
-
-    static UIPanel Panel(string name, GameObject parent, bool active = true)
-    {
-        return Make(name, parent, active).AddComponent<UIPanel>();
+        return Make(name, parent, active).AddComponent<T>();
     }
 
     /// <summary>Sets a field as a scene file would, the private [SerializeField] ones included.</summary>
