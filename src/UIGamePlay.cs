@@ -17,10 +17,10 @@ public class UIGamePlay : MonoBehaviour
     [SerializeField]
     UIManager m_manager;
 
-    CoundCoin[] totalcoi;
+    CoundCoin[] totalCoins;
     void Awake()
     {
-        totalcoi = FindObjectsOfType<CoundCoin>();
+        totalCoins = FindObjectsOfType<CoundCoin>();
         m_manager = FindObjectOfType<UIManager>();
         // UIManager.ClickLevel stores LevelCurr before loading, so this label shows the level
         // being played.

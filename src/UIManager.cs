@@ -61,7 +61,7 @@ public class UIManager : MonoBehaviour {
     public static int currentLevel;
     DataStore ds;
     string data;
-    bool flag;
+    bool canContinue;
     bool isLevelPanelOpen;
     public static bool isLeftOrRight;
     public int bikeCounter;
@@ -72,7 +72,7 @@ public class UIManager : MonoBehaviour {
 
 
 
-    static int launchcaunt;
+    static int launchCount;
     int count;
     bool LevelCompleteCheck;
    public static UIManager instance=null;
@@ -100,8 +100,8 @@ public class UIManager : MonoBehaviour {
     {
         if (Application.internetReachability != NetworkReachability.NotReachable && Application.platform != RuntimePlatform.OSXEditor)
         {
-            // launchcaunt is static, so it keeps counting across scene reloads for the whole run.
-            launchcaunt++;
+            // launchCount is static, so it keeps counting across scene reloads for the whole run.
+            launchCount++;
         }
         if (!PlayerPrefs.HasKey("SOUND"))
         {
@@ -116,7 +116,7 @@ public class UIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// All the checks below run in the same frame for one key press. The flag stops the press that
+    /// All the checks below run in the same frame for one key press. canContinue stops the press that
     /// paused the game from also resuming it.
     /// </summary>
     void Update()
@@ -135,10 +135,10 @@ public class UIManager : MonoBehaviour {
             {
                 OnBack();
             }
-            if (pausePanel.gameObject.activeSelf && flag)
+            if (pausePanel.gameObject.activeSelf && canContinue)
             {
                 OnContinue();
-                flag = false;
+                canContinue = false;
             }
             if (setting.gameObject.activeSelf)
             {
@@ -164,7 +164,7 @@ public class UIManager : MonoBehaviour {
     IEnumerator FalseBooleanValue()
     {
         yield return new WaitForSeconds(0.000001f);
-        flag = true;
+        canContinue = true;
     }
     public void OnLevelSelect()
     {

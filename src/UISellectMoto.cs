@@ -16,7 +16,7 @@ public class UISellectMoto : MonoBehaviour
         if (PlayerPrefs.HasKey("SkinMoto"))
         {
             value = PlayerPrefs.GetInt("SkinMoto");
-            HidenAll();
+            HideAll();
             m_listCar[value].SetActive(true);
         }
 
@@ -36,7 +36,7 @@ public class UISellectMoto : MonoBehaviour
         {
             value = -1;
         }
-        HidenAll();
+        HideAll();
 
         value++;
         m_listCar[value].SetActive(true);
@@ -50,7 +50,7 @@ public class UISellectMoto : MonoBehaviour
         {
             value = m_listCar.Count;
         }
-        HidenAll();
+        HideAll();
 
         value--;
         m_listCar[value].SetActive(true);
@@ -58,7 +58,7 @@ public class UISellectMoto : MonoBehaviour
 
 
     }
-    void HidenAll()
+    void HideAll()
     {
         if (m_listCar.Count > 0)
         {
