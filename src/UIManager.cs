@@ -195,7 +195,7 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     IEnumerator LoadLevel()
     {
-        AsyncOperation async = Application.LoadLevelAsync(currentLevelName);
+        Application.LoadLevelAsync(currentLevelName);
         yield return new WaitForSeconds(0.5f);
         BikeController.coinsCollected = 0;
         BikeController.score = 0;
@@ -299,7 +299,7 @@ public class UIManager : MonoBehaviour {
 
     public void OnSetting()
     {      
-        home.gameObject.SetActive(false);;
+        home.gameObject.SetActive(false);
         setting.gameObject.SetActive(true); 
     }
 
@@ -445,7 +445,7 @@ public class UIManager : MonoBehaviour {
         {
                 for (int i = 0; i < 3; i++)
                 {
-                    LevelComplete.instance.stars[i].transform.GetChild(0).localScale = new Vector3(0, 0, 0);
+                    LevelComplete.instance.stars[i].transform.GetChild(0).localScale = Vector3.zero;
                 }
                 levelCompletePanel.alpha = 0;
            

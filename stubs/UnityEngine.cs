@@ -267,6 +267,7 @@ namespace UnityEngine
         public float x;
         public float y;
         public float z;
+        public static readonly Vector3 zero;
 
         public Vector3(float x, float y, float z)
         {
