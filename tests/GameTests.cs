@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Each job driven through the example as a player would, then the rules the jobs rest on.
+// What a player does, driven through the example, then the rules it rests on.
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
